@@ -1,11 +1,65 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using Xunit;
 namespace mysysreset
 {
+    // Every test that starts processes stays in this class, so that none runs in parallel.
     public class ProgramTests
     {
+        // Starts name from the test output folder, copying the carstop.exe stand-in to it if absent.
+        static Process Start(string name, string args)
+        {
+            string path = Path.Combine(AppContext.BaseDirectory, name);
+            if (!File.Exists(path))
+            {
+                File.Copy(Path.Combine(AppContext.BaseDirectory, "carstop.exe"), path);
+            }
+            ProcessStartInfo info = new ProcessStartInfo(path, args);
+            info.RedirectStandardOutput = true;
+            return Process.Start(info);
+        }
+        [Fact]
+        public void RestartEndsRunningCopiesAndStartsCarstopWithArguments()
+        {
+            Process carstop = Start("carstop.exe", "first");
+            Process videoplay = Start("videoplay.exe", "");
+            Process started = null;
+            try
+            {
+                Process reset = Start("mysysreset", "alpha beta");
+                Assert.True(reset.WaitForExit(30000));
+                Assert.Equal(0, reset.ExitCode);
+                Assert.True(carstop.WaitForExit(5000) && videoplay.WaitForExit(5000));
+                started = Array.Find(Process.GetProcessesByName("carstop.exe"),
+                    p => File.ReadAllText("/proc/" + p.Id + "/cmdline").EndsWith("\0alpha\0beta\0"));
+                Assert.NotNull(started);
+            }
+            finally
+            {
+                carstop.Kill();
+                videoplay.Kill();
+                started?.Kill();
+            }
+        }
+        [Fact]
+        public void KillAllProcessIgnoresCaseOfFileNameAndSparesOtherNames()
+        {
+            Process upper = Start("CarStop.exe", "");
+            Process other = Start("videoplay.exe", "");
+            try
+            {
+                Program.killAllProcess("carstop.exe");
+                Assert.True(upper.WaitForExit(5000));
+                Assert.False(other.HasExited);
+            }
+            finally
+            {
+                upper.Kill();
+                other.Kill();
+            }
+        }
         [Fact]
         public void StartProcessPassesEachArgumentAndReportsFailure()
         {
