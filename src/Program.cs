@@ -16,16 +16,9 @@ namespace mysysreset
         {
             try
             {
-                string tmp = "";
-                foreach (string temp in args)
-                {
-                    tmp += (temp + " ");
-                }
-                // Removes the trailing space left by the join; with no args the argument string is
-                // empty.
-                tmp = tmp.Trim();
                 Process process = new Process();
-                ProcessStartInfo processStartInfo = new ProcessStartInfo(filename, tmp);
+                // Each argument is passed on as it is, spaces included.
+                ProcessStartInfo processStartInfo = new ProcessStartInfo(filename, args);
                 process.StartInfo = processStartInfo;
                 process.StartInfo.UseShellExecute = true;
                 process.Start();
@@ -80,6 +73,11 @@ namespace mysysreset
             Thread.Sleep(1000);
             Console.WriteLine("开始重启!");
             bool tmpab = StartProcess(AppDomain.CurrentDomain.BaseDirectory + "/carstop.exe", args);
+            if (!tmpab)
+            {
+                Console.WriteLine("重启失败!");
+                Environment.Exit(1);
+            }
             Console.WriteLine("重启完成!");
             Environment.Exit(0);
         }

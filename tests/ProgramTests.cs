@@ -28,12 +28,12 @@ namespace mysysreset
             Process started = null;
             try
             {
-                Process reset = Start("mysysreset", "alpha beta");
+                Process reset = Start("mysysreset", "alpha \"b c\"");
                 Assert.True(reset.WaitForExit(30000));
                 Assert.Equal(0, reset.ExitCode);
                 Assert.True(carstop.WaitForExit(5000) && videoplay.WaitForExit(5000));
                 started = Array.Find(Process.GetProcessesByName("carstop.exe"),
-                    p => File.ReadAllText("/proc/" + p.Id + "/cmdline").EndsWith("\0alpha\0beta\0"));
+                    p => File.ReadAllText("/proc/" + p.Id + "/cmdline").EndsWith("\0alpha\0b c\0"));
                 Assert.NotNull(started);
             }
             finally
@@ -42,6 +42,22 @@ namespace mysysreset
                 videoplay.Kill();
                 started?.Kill();
             }
+        }
+        [Fact]
+        public void RestartReportsFailureWithoutCarstop()
+        {
+            string dir = Directory.CreateTempSubdirectory().FullName;
+            foreach (string name in new string[] { "mysysreset", "mysysreset.dll", "mysysreset.runtimeconfig.json" })
+            {
+                File.Copy(Path.Combine(AppContext.BaseDirectory, name), Path.Combine(dir, name));
+            }
+            ProcessStartInfo info = new ProcessStartInfo(Path.Combine(dir, "mysysreset"));
+            info.RedirectStandardOutput = true;
+            Process reset = Process.Start(info);
+            Assert.DoesNotContain("重启完成", reset.StandardOutput.ReadToEnd());
+            Assert.True(reset.WaitForExit(30000));
+            Assert.NotEqual(0, reset.ExitCode);
+            Directory.Delete(dir, true);
         }
         [Fact]
         public void KillAllProcessIgnoresCaseOfFileNameAndSparesOtherNames()
