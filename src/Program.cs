@@ -72,8 +72,8 @@ namespace mysysreset
             // Gives the killed processes a second to exit before the application is started again.
             Thread.Sleep(1000);
             Console.WriteLine("开始重启!");
-            bool tmpab = StartProcess(AppDomain.CurrentDomain.BaseDirectory + "/carstop.exe", args);
-            if (!tmpab)
+            bool started = StartProcess(AppDomain.CurrentDomain.BaseDirectory + "/carstop.exe", args);
+            if (!started)
             {
                 Console.WriteLine("重启失败!");
                 Environment.Exit(1);
